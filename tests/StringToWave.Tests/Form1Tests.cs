@@ -63,12 +63,13 @@ namespace StringToWave.Tests
 		}
 
 		// A wave file's data, past its 44-byte header, holds more than a second of sound.
-		private static void AssertSpeech(string p_path)
+		private static byte[] AssertSpeech(string p_path)
 		{
 			byte[] bytes = File.ReadAllBytes(p_path);
 			Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(bytes, 0, 4));
 			Assert.True(44 + 44100 < bytes.Length);
-			Assert.Contains(bytes, p_byte => p_byte != 0);
+			Assert.Contains(bytes.Skip(44), p_byte => p_byte != 0);
+			return bytes;
 		}
 
 		[Fact]
@@ -101,8 +102,7 @@ namespace StringToWave.Tests
 		{
 			this.Voices.SelectedItem = "English (Great Britain)";
 			this.SaveAnswering(p_dialog => p_dialog.AcceptButton);
-			AssertSpeech("English(.wav");
-			byte[] bytes = File.ReadAllBytes("English(.wav");
+			byte[] bytes = AssertSpeech("English(.wav");
 			Assert.Equal(22050, BitConverter.ToInt32(bytes, 24));
 			Assert.Equal(16, BitConverter.ToInt16(bytes, 34));
 			Assert.Equal(1, BitConverter.ToInt16(bytes, 22));
