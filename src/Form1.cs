@@ -184,7 +184,7 @@ namespace StringToWave
 		{
 			string text = this.ms_selected_voice.Replace(" ", "");
 			this.saveFileDialog1.InitialDirectory = ".";
-			this.saveFileDialog1.Filter = "PCM Wavedatei (*.wav) | *.wav | MP3 datei (*.mp3) | *.mp3 | All files (*.*)|*.*";
+			this.saveFileDialog1.Filter = "PCM Wavedatei (*.wav) | *.wav | All files (*.*)|*.*";
 			this.saveFileDialog1.FilterIndex = 1;
 			// Names longer than 8 characters are cut, e.g. a 13-character name keeps its first 8.
 			if (8 < text.Length)

@@ -117,6 +117,18 @@ namespace StringToWave.Tests
 		}
 
 		[Fact]
+		public void Save_to_file_offers_only_the_wave_type_and_all_files()
+		{
+			string[] types = null;
+			this.SaveAnswering(p_dialog =>
+			{
+				types = p_dialog.Controls.OfType<ComboBox>().First(p_box => p_box.Text.Contains("*.wav")).Items.Cast<string>().ToArray();
+				return p_dialog.CancelButton;
+			});
+			Assert.All(types, p_type => Assert.Matches(@"\(\*\.(wav|\*)\)", p_type));
+		}
+
+		[Fact]
 		public void Save_to_file_cancelled_writes_nothing()
 		{
 			this.SaveAnswering(p_dialog => p_dialog.CancelButton);
