@@ -216,6 +216,7 @@ namespace StringToWave
 				try
 				{
 					this.DisposeComponents();
+					this.m_ss.Dispose();
 				}
 				finally
 				{

@@ -39,7 +39,7 @@ namespace System.Speech.Synthesis
 		public VoiceInfo VoiceInfo { get; internal set; }
 	}
 
-	public class SpeechSynthesizer
+	public class SpeechSynthesizer : IDisposable
 	{
 		private string ms_voice;
 
@@ -121,6 +121,11 @@ namespace System.Speech.Synthesis
 					File.Delete(path);
 				}
 			}
+		}
+
+		// Holds nothing to release: each espeak-ng run and temporary file ends within its call.
+		public void Dispose()
+		{
 		}
 
 		private static Process Run(string p_arguments, string p_input)
