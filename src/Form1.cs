@@ -36,18 +36,18 @@ namespace StringToWave
 				this.textBox_input_string.Text = "Hello! C Control Pro System! My name is Nobody! " + "I wish you  merry christmas and a happy new year. " + "And of course a lot of fun with the C Control Pro System.";
 				if (0 < installedVoices.Count)
 				{
-					foreach (System.Speech.Synthesis.InstalledVoice current in installedVoices)
+					foreach (System.Speech.Synthesis.InstalledVoice voice in installedVoices)
 					{
-						this.comboBox_select_voice.Items.Add(current.VoiceInfo.Name);
+						this.comboBox_select_voice.Items.Add(voice.VoiceInfo.Name);
 					}
 					this.comboBox_select_voice.SelectedIndex = 0;
 					this.ms_selected_voice = this.comboBox_select_voice.SelectedItem.ToString();
-					int num = this.textBox_input_string.Text.IndexOf("Nobody");
-					if (0 < num)
+					int nameIndex = this.textBox_input_string.Text.IndexOf("Nobody");
+					if (0 < nameIndex)
 					{
 						// 6 is the length of "Nobody".
-						this.textBox_input_string.Text = this.textBox_input_string.Text.Remove(num, 6);
-						this.textBox_input_string.Text = this.textBox_input_string.Text.Insert(num, this.ms_selected_voice);
+						this.textBox_input_string.Text = this.textBox_input_string.Text.Remove(nameIndex, 6);
+						this.textBox_input_string.Text = this.textBox_input_string.Text.Insert(nameIndex, this.ms_selected_voice);
 					}
 					this.comboBox_select_voice.Enabled = true;
 					this.textBox_input_string.Enabled = true;
@@ -154,16 +154,16 @@ namespace StringToWave
 			{
 				// The old name must be removed before ms_selected_voice is overwritten, because
 				// its length sets how much is cut.
-				int num = this.textBox_input_string.Text.IndexOf(this.ms_selected_voice);
-				if (0 < num)
+				int nameIndex = this.textBox_input_string.Text.IndexOf(this.ms_selected_voice);
+				if (0 < nameIndex)
 				{
-					this.textBox_input_string.Text = this.textBox_input_string.Text.Remove(num, this.ms_selected_voice.Length);
+					this.textBox_input_string.Text = this.textBox_input_string.Text.Remove(nameIndex, this.ms_selected_voice.Length);
 				}
 				string text = this.comboBox_select_voice.SelectedItem.ToString();
 				this.ms_selected_voice = text;
-				if (0 < num)
+				if (0 < nameIndex)
 				{
-					this.textBox_input_string.Text = this.textBox_input_string.Text.Insert(num, text);
+					this.textBox_input_string.Text = this.textBox_input_string.Text.Insert(nameIndex, text);
 				}
 			}
 		}
@@ -182,18 +182,18 @@ namespace StringToWave
 		}
 		private void button_save_to_file_Click(object p_sender, EventArgs p_e)
 		{
-			string text = this.ms_selected_voice.Replace(" ", "");
+			string fileName = this.ms_selected_voice.Replace(" ", "");
 			this.saveFileDialog1.InitialDirectory = ".";
 			this.saveFileDialog1.Filter = "PCM Wavedatei (*.wav) | *.wav | All files (*.*)|*.*";
 			this.saveFileDialog1.FilterIndex = 1;
 			// Names longer than 8 characters are cut, e.g. a 13-character name keeps its first 8.
-			if (8 < text.Length)
+			if (8 < fileName.Length)
 			{
-				this.saveFileDialog1.FileName = text.Substring(0, 8);
+				this.saveFileDialog1.FileName = fileName.Substring(0, 8);
 			}
 			else
 			{
-				this.saveFileDialog1.FileName = text;
+				this.saveFileDialog1.FileName = fileName;
 			}
 			if (DialogResult.OK == this.saveFileDialog1.ShowDialog())
 			{
