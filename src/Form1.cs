@@ -159,11 +159,10 @@ namespace StringToWave
 				{
 					this.textBox_input_string.Text = this.textBox_input_string.Text.Remove(nameIndex, this.ms_selected_voice.Length);
 				}
-				string text = this.comboBox_select_voice.SelectedItem.ToString();
-				this.ms_selected_voice = text;
+				this.ms_selected_voice = this.comboBox_select_voice.SelectedItem.ToString();
 				if (0 < nameIndex)
 				{
-					this.textBox_input_string.Text = this.textBox_input_string.Text.Insert(nameIndex, text);
+					this.textBox_input_string.Text = this.textBox_input_string.Text.Insert(nameIndex, this.ms_selected_voice);
 				}
 			}
 		}
