@@ -59,7 +59,7 @@ namespace StringToWave
 				{
 					this.comboBox_select_voice.Enabled = false;
 					this.button_play_text.Enabled = false;
-					this.button_play_text.Enabled = false;
+					this.button_save_to_file.Enabled = false;
 					MessageBox.Show("The program could not find voices on the system.\n" + "Please install some voices first.\n" + "You will find many on the internet.", "Sorry! No voices installed!");
 				}
 			}
